@@ -12,7 +12,6 @@ using global::Microsoft.Maui.Graphics;
 
 namespace __XamlGeneratedCode__
 {
-    [global::Microsoft.Maui.Controls.Xaml.XamlFilePathAttribute("Resources\\Styles\\Styles.xaml")]
     [global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
     [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
     public partial class __TypeD5DDC040707D9A60 : global::Microsoft.Maui.Controls.ResourceDictionary
