@@ -1,7 +1,6 @@
 // Stand-in for the phone's storage as Android's Mono.Android library exposes it: only the members
 // that the app calls. External storage is the folder that EXTERNAL_STORAGE names, as Android sets
 // it, or else a folder "sdcard" under the user's local application data.
-using System;
 using System.IO;
 
 namespace Android.OS
