@@ -160,6 +160,15 @@ namespace CyviBex.Tests
         }
 
         [Fact]
+        public void ExportThatCannotWriteToExternalStorageAlertsTheError()
+        {
+            File.WriteAllText(Path.Combine(folder, "sdcard"), string.Empty);
+            Calculate("Ann", "180", "150", "Trikes");
+            Tap("Export Report");
+            Assert.Contains("Export Failed: Error exporting report: ", output.ToString());
+        }
+
+        [Fact]
         public void ExportWithAnEmptyResultCopiesNothing()
         {
             Calculate("Ann", "180", "150", "Trikes");
